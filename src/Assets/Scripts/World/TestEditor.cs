@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scripts.World
+{
+    public class TestEditor : MonoBehaviour
+    {
+        public Transform m_child;
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+namespace UI
+{
+	public class AnimateBtn : MonoBehaviour 
+	{
+		public Sprite m_animSprite;
+
+		void OnEnable()
+		{
+			StartCoroutine( StartAnimateBtn() );
+		}
+
+		IEnumerator StartAnimateBtn()
+		{
+			var img = this.GetComponent<Image>();
+			var def = img.sprite;
+			
+			while( true )
+			{
+				yield return new WaitForSeconds( 0.5f );
+				img.sprite = m_animSprite;
+				yield return new WaitForSeconds( 0.5f );
+				img.sprite = def;
+			}
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+using dorveno;
+
+namespace UI
+{
+	namespace Battle
+	{
+		public class GameFinalDlg : MonoBehaviour 
+		{
+			public Transform m_victory;
+			public Transform m_defeat;
+			public Transform m_redTeamList;
+			public Transform m_blueTeamList;
+			public TeamListElement m_teamListElementPref;
+
+			public Button m_exit;
+
+			private static int s_BattlesStartCount = 0;
+
+			// Use this for initialization
+			void Start () 
+			{
+			}
+
+			void OnDestroy()
+			{
+				m_exit.onClick.RemoveAllListeners();
+			}
+
+			void OnExit()
+			{
+			}
+
+			void Update()
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class viewfield : MonoBehaviour {
+	
+	public System.Action<Collision> onCollision;
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	
+	void OnCollisionStay(Collision col)
+	{	
+		Debug.Log(col.collider.name);
+		
+		onCollision (col);
+	}
+}
