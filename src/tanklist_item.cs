@@ -1,8 +1,5 @@
 using UnityEngine;
-using Assets.Scripts.Utils;
-using Assets.Scripts.Tank;
 using Assets.Scripts;
-using data = Assets.Scripts.Tank.TankData;
 using LevelObjects;
 using Utils;
 

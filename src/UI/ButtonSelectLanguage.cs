@@ -18,12 +18,12 @@ namespace UI
 			case SystemLanguage.Russian:
 			case SystemLanguage.Ukrainian:
 				{
-					defLang = 1;
+					defLang = 0;
 					break;
 				}
 				default:
 				{
-					defLang = 2;
+					defLang = 1;
 					break;
 				}
 			}

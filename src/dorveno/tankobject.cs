@@ -1,9 +1,6 @@
 using UnityEngine;
 using dorveno.weapon;
-using Assets.Scripts.Context;
-using Assets.Scripts.Weapon;
 using System;
-using ResourcesSystem;
 using Assets.Scripts;
 using LevelObjects;
 

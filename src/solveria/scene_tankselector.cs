@@ -108,7 +108,7 @@ public class scene_tankselector : MonoBehaviour
 
 				wboglobal.Price price = wboglobal.GData.GetTankPrice();
 
-				if (price.type == wboglobal.PriceType.Gold)
+				if (price.type == wboglobal.ptype.GOLDCUBE)
 				{
 					iconCoin.gameObject.SetActive(false);
 					iconCube.gameObject.SetActive(true);

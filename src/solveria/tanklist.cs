@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Utils;
-using Assets.Scripts.Tank;
 using Assets.Scripts;
-using data = Assets.Scripts.Tank.TankData;
 using LevelObjects;
 
 namespace solveria

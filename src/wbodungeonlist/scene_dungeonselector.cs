@@ -70,7 +70,7 @@ public class scene_dungeonselector : MonoBehaviour
 
 				wboglobal.Price price = wboglobal.GData.GetDungeonPrice();
 
-				if (price.type == wboglobal.PriceType.Gold)
+				if (price.type == wboglobal.ptype.GOLDCUBE)
 				{
 					iconCoin.gameObject.SetActive(false);
 					iconCube.gameObject.SetActive(true);

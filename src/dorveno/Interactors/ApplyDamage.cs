@@ -17,6 +17,7 @@ namespace dorveno.Interactors
 			int iDamage = 1;
 			try {
 				iDamage = m_bullet.ownerCaster.RoleParams.GetParam( EParamType.DAMAGE).m_iVal;
+				iDamage = iDamage * ( m_bullet.ownerCaster.GetProperty( "damage_mult" ) as int? ?? 100 ) / 100;
 				if ( iDamage < 1) {
 					iDamage = 1;
 				}

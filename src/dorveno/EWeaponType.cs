@@ -1,0 +1,9 @@
+namespace dorveno
+{
+	public enum EWeaponType
+	{
+		DEFAULT = 0,
+		ALT,
+		SPEC,
+	};
+}
