@@ -55,7 +55,7 @@ public static class BattleScene
 
 	// ---- the world ----
 
-	// "Map": MapAsset tiles "ground" (no collider) and "wall" (World.TileBrush, BoxCollider, minimap element)
+	// "Map": MapAsset tiles "ground" (no collider) and "wall" (World.TileBrush with its looks, BoxCollider, minimap element)
 	static Map BuildMap(string strSceneName)
 	{
 		if (s_mapAsset == null)
@@ -69,7 +69,14 @@ public static class BattleScene
 			BoxCollider box = wall.AddComponent<BoxCollider>();
 			box.center = new Vector3(0, 2, 0);
 			box.size = new Vector3(10, 4, 10);
-			wall.AddComponent<World.TileBrush>().Neighbors = new string[0];
+			World.TileBrush brush = wall.AddComponent<World.TileBrush>();
+			brush.Neighbors = new string[0];
+			// its looks "look0".."look15": one per mask of joined sides (1 +z, 2 +x, 4 -z, 8 -x)
+			brush.m_arLooks = new Transform[16];
+			for (int i = 0; i < 16; i++)
+			{
+				brush.m_arLooks[i] = Kit.Go("look" + i, wall.transform).transform;
+			}
 			AddMiniMapElement(wall, ETileType.WALL, 0, false);
 			s_mapAsset.m_terrain = new[] { ground.transform };
 			s_mapAsset.m_wall = new[] { wall.transform };

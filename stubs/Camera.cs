@@ -14,8 +14,9 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 800;
-		public static int height { get; set; } = 480;
+		// the host's canvas: 1280 x 720
+		public static int width { get; set; } = 1280;
+		public static int height { get; set; } = 720;
 		public static float dpi { get; set; } = 160f;
 	}
 

@@ -120,9 +120,10 @@ namespace UnityEngine
 			set { transform.rotation = value; }
 		}
 
+		// A body that is not kinematic stops at solid boxes, as Unity's contacts stop it (sliding along the free axis).
 		public void MovePosition( Vector3 p )
 		{
-			transform.position = p;
+			transform.position = isKinematic ? p : Physics.Slide( this, p );
 		}
 
 		public void MoveRotation( Quaternion q )
@@ -364,6 +365,38 @@ namespace UnityEngine
 				rigidbody = other.attachedRigidbody,
 				contacts = new[] { new ContactPoint { point = ( lo + hi ) * 0.5f, normal = n } }
 			};
+		}
+
+		// Where rb may go toward p: not into another object's solid box that its own solid boxes do not touch already.
+		internal static Vector3 Slide( Rigidbody rb, Vector3 p )
+		{
+			Vector3 from = rb.transform.position;
+			var own = new List<Bounds>();
+			var others = new List<Bounds>();
+			foreach ( Collider c in LiveColliders() )
+			{
+				if ( !c.isTrigger )
+				{
+					( c.attachedRigidbody == rb ? own : others ).Add( c.bounds );
+				}
+			}
+			foreach ( Vector3 to in new[] { p, new Vector3( p.x, p.y, from.z ), new Vector3( from.x, p.y, p.z ) } )
+			{
+				bool free = true;
+				foreach ( Bounds b in own )
+				{
+					Bounds moved = new Bounds( b.center + to - from, b.size );
+					foreach ( Bounds o in others )
+					{
+						free &= !moved.Intersects( o ) || b.Intersects( o );
+					}
+				}
+				if ( free )
+				{
+					return to;
+				}
+			}
+			return new Vector3( from.x, p.y, from.z );
 		}
 
 		// ---- raycasts (triggers included) ----

@@ -330,6 +330,15 @@ namespace UnityEngine.Purchasing
 			return s_listener.ProcessPurchase( new PurchaseEventArgs( product ) );
 		}
 
+		// FOR TESTS ONLY: hands the listener the product with the test's own receipt, as a tampered
+		// store would; the validator refuses it unless this store issued it.
+		public static PurchaseProcessingResult CompleteTestPurchase( string productId, string receipt )
+		{
+			Product product = s_controller.products.WithID( productId );
+			product.receipt = receipt;
+			return s_listener.ProcessPurchase( new PurchaseEventArgs( product ) );
+		}
+
 		internal static IssuedReceipt FindReceipt( string receipt )
 		{
 			IssuedReceipt issued;

@@ -7,6 +7,8 @@ namespace MMO.Client.Unity
 	{
 		public Item Item { get; private set; }
 
+		bool m_bStarted;
+
 		public virtual float DestroyDelay
 		{
 			get { return 0.0f; }
@@ -15,7 +17,11 @@ namespace MMO.Client.Unity
 		public void AttachItem( Item item )
 		{
 			Item = item;
-			OnAttachItem();
+			// an item attached before Start is attached once OnStart has run
+			if ( m_bStarted )
+			{
+				OnAttachItem();
+			}
 		}
 
 		public void DetachItem()
@@ -27,7 +33,12 @@ namespace MMO.Client.Unity
 
 		void Start()
 		{
+			m_bStarted = true;
 			OnStart();
+			if ( Item != null )
+			{
+				OnAttachItem();
+			}
 		}
 
 		void OnDestroy()

@@ -1,0 +1,74 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using dorveno;
+using dorveno.bullets;
+using Xunit;
+
+public class BattleUiTests : BattleTest
+{
+	[Fact]
+	public void MenuPausesTheBattleAndResumeGoesOn()
+	{
+		Battle(2);
+		simple_bullet shell = Shell(Player, Player.transform.position, Vector3.forward);
+		Run("click Menu");
+		Vector3 at = shell.transform.position;
+		float fTime = Time.time;
+		Run("frames 10");
+
+		Assert.Equal(at, shell.transform.position);
+		Assert.Equal(fTime, Time.time);
+		Assert.NotNull(Active("BattleMenu"));
+		Run("click Resume", "frames 2");
+		Assert.NotEqual(at, shell.transform.position);
+		Assert.Null(Active("BattleMenu"));
+	}
+
+	[Fact]
+	public void ExitShowsAnAdvertUnlessTheVipMarkIsSet()
+	{
+		foreach (bool bVip in new[] { false, true })
+		{
+			PlayerPrefs.SetInt("isvip", bVip ? 23871 : 0);
+			Battle(2);
+			StringWriter log = new StringWriter();
+			Debug.Out = log;
+			Run("click Menu", "click Exit", "frames 2");
+			Debug.Out = null;
+
+			Assert.Equal(!bVip, log.ToString().Contains("StartInterstitialAd"));
+			Assert.Equal("selectcharacter", SceneManager.GetActiveScene().name);
+			Assert.Equal(1f, Time.timeScale);
+		}
+	}
+
+	[Fact]
+	public void MiniMapTileSitsAtItsCellFollowsAndFlipsForTeam1()
+	{
+		Battle(2);
+		Transform tile = Active("mm_player(Clone)").transform;
+		Assert.Equal(new Vector3(30, -30, 0), tile.localPosition);	// cell x 3, z 3 (cells of 10)
+		Player.transform.position = new Vector3(12, 0, 45);
+		Run("frames 2");
+		Assert.Equal(new Vector3(40, -10, 0), tile.localPosition);	// x 1, z 4
+		game.miniMap.SetTeam(1);
+		Assert.Equal(new Vector3(10, -40, 0), tile.localPosition);	// x 6 - 1 - 1, z 6 - 4 - 1
+	}
+
+	[Fact]
+	public void EnvironmentFollowsTheOptionAndBreaksUnderThePlayer()
+	{
+		Battle(2);
+		Run("click Menu", "click BattleOptions", "pick Environment 1", "click Apply", "click Resume", "frames 2");
+		Assert.Null(Active("tree"));
+		Run("click Menu", "click BattleOptions", "pick Environment 0", "click Apply", "click Resume", "frames 2");
+		GameObject tree = Active("tree");
+		Assert.NotNull(tree);
+
+		Player.transform.position = tree.transform.position;
+		Run("frames 2");
+		Assert.True(tree == null);
+		Assert.NotNull(Active("envdeath(Clone)"));
+	}
+}
