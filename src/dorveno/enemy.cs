@@ -3,11 +3,10 @@ using LevelObjects;
 
 namespace dorveno
 {
-	// a bot of a wave: it drives toward the player, turns its cannon to it and fires when it is in range
+	// a bot of a wave: it turns its cannon to the player and fires when it is in range
 	public class enemy : tankobject
 	{
 		public float m_fAttackRange = 25.0f;
-		public float m_fKeepDistance = 12.0f;	// it stops driving this close to the player
 		public Transform explosionEffect;
 
 		// the wave that brought it (game sets it before its Start)
@@ -67,29 +66,6 @@ namespace dorveno
 			}
 		}
 
-		void FixedUpdate()
-		{
-			if (IsDestroyed || tank == null)
-			{
-				return;
-			}
-
-			Vector3 vTo = ToPlayer();
-			if (vTo.magnitude <= m_fKeepDistance)
-			{
-				return;
-			}
-
-			Vector3 vDir = vTo.normalized;
-			Vector3 vNext = transform.position + vDir * tankspeed * Time.fixedDeltaTime;
-			// no path-finding: it waits in front of a wall
-			if (game.map != null && game.map.isBlocked((int)(vNext.x / game.map.cellSize), (int)(vNext.z / game.map.cellSize)))
-			{
-				return;
-			}
-			transform.rotation = Quaternion.LookRotation(vDir);
-			transform.position = vNext;
-		}
 
 		protected override void OnPropertyChanged(string strName)
 		{
