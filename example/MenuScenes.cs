@@ -71,7 +71,7 @@ public static class MenuScenes
 		dlg.m_regionList = Kit.Dropdown("Region", page, true, "region_europe", "region_russia", "region_america", "region_asia");
 		dlg.m_regionList.interactable = false;
 		Kit.Text("SoundLabel", page, null, "sound");
-		dlg.m_soundList = Kit.Dropdown("Sound", page, true, "sound_on", "sound_off");
+		dlg.m_soundList = Kit.Dropdown("Sound", page, true, "sound_off", "sound_on");
 		Kit.Text("EnvironmentLabel", page, null, "environment");
 		dlg.m_enviromentList = Kit.Dropdown("Environment", page, true, "env_on", "env_off");
 		dlg.m_showFps = Kit.Toggle("ShowFps", page, PlayerPrefs.GetInt("show_fps", 0) == 1, "show_fps");

@@ -92,6 +92,18 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void AShellBurstsOnAWall()
+	{
+		player p = Enter();
+		Run("touch attack 1080 260", "frames 2", "release attack");	// stick up: world -x, toward the wall at x 0..10
+		simple_bullet shell = Shells(p).Single();
+		Run("frames 40");
+
+		Assert.False(shell.Used);
+		Assert.InRange(Active("bulletexplosion(Clone)").transform.position.x, 9.5f, 11f);
+	}
+
+	[Fact]
 	public void AnExplosionHitsEveryEnemyInItsRadiusOnly()
 	{
 		player p = Enter();

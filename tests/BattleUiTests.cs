@@ -54,6 +54,11 @@ public class BattleUiTests : BattleTest
 		Assert.Equal(new Vector3(40, -10, 0), tile.localPosition);	// x 1, z 4
 		game.miniMap.SetTeam(1);
 		Assert.Equal(new Vector3(10, -40, 0), tile.localPosition);	// x 6 - 1 - 1, z 6 - 4 - 1
+
+		Enemy(0).RoleParams.SetVal(EParamType.HP, 0);	// its tile goes with it
+		Run("frames 2");
+		game.miniMap.SetTeam(0);
+		Assert.Equal(new Vector3(40, -10, 0), tile.localPosition);
 	}
 
 	[Fact]

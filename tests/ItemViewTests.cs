@@ -34,21 +34,30 @@ public class ItemViewTests : GameTest
 	}
 
 	[Fact]
-	public void BulletTurnsFliesFollowsItsItemAndBurstsWhenDetached()
+	public void BulletTurnsFliesFollowsItsItemBurstsOnAWallAndShowsItWhenDetached()
 	{
 		Item item = new Item { Rotation = Mathf.PI / 2 };
-		Bullet b = Appear(item, new Vector3(30, 1, 30));
+		Bullet b = Appear(item, new Vector3(20, 1, 25));
 		Assert.Equal(90f, b.transform.eulerAngles.y, 1);
 		Host.Frames(5);
-		Assert.True(b.transform.position.x > 31);
-		Assert.Equal(30f, b.transform.position.z, 3);
+		Assert.True(b.transform.position.x > 21);
+		Assert.Equal(25f, b.transform.position.z, 3);
 
-		item.Position = new Vector3(10, 1, 12);
-		Assert.Equal(new Vector3(10, 1, 12), b.transform.position);
+		item.Position = new Vector3(20, 1, 30);
+		Assert.Equal(new Vector3(20, 1, 30), b.transform.position);
+		item.Rotation = 0;	// it looks to +z
+		Assert.Equal(0f, b.transform.eulerAngles.y, 1);
+
+		Host.Frames(40);	// into the border wall, whose box begins at z 50
+		Vector3 burst = b.transform.position;
+		Assert.InRange(burst.z, 49f, 50.5f);
+		Host.Frames(5);
+		Assert.Equal(burst, b.transform.position);
+		Assert.Empty(Host.SceneObjects.Where(g => g.name == "boom(Clone)"));
 
 		b.DetachItem();
 		GameObject boom = Host.SceneObjects.Single(g => g.name == "boom(Clone)");
-		Assert.Equal(new Vector3(10, 0.1f, 12), boom.transform.position);
+		Assert.Equal(new Vector3(burst.x, 0.1f, burst.z), boom.transform.position);
 		Host.Frames(51);
 		Assert.True(b == null);
 	}
@@ -56,28 +65,19 @@ public class ItemViewTests : GameTest
 	[Fact]
 	public void MineStaysAtItsStartAndBlinks()
 	{
-		var bullets = StaticDb.Instance.bullet;
-		var shell = bullets[1];
-		bullets[1] = bullets.Values.First(r => r.bullet_type_id == 2);
-		try
+		prefab.m_iBulletId = StaticDb.Instance.bullet.Values.First(r => r.bullet_type_id == 2).id.Value;
+		Item item = new Item();
+		Bullet mine = Appear(item, new Vector3(20, 0, 20));
+		string blinks = "";
+		Host.Frames(10);
+		for (int i = 0; i < 4; i++)
 		{
-			Item item = new Item();
-			Bullet mine = Appear(item, new Vector3(20, 0, 20));
-			string blinks = "";
-			Host.Frames(10);
-			for (int i = 0; i < 4; i++)
-			{
-				Host.Frames(20);
-				blinks += mine.m_mineBipBipView.gameObject.activeSelf ? "1" : "0";
-			}
-			Assert.Equal("0101", blinks);
-			item.Position = new Vector3(5, 0, 5);
-			Host.Frame();
-			Assert.Equal(new Vector3(20, 0, 20), mine.transform.position);
+			Host.Frames(20);
+			blinks += mine.m_mineBipBipView.gameObject.activeSelf ? "1" : "0";
 		}
-		finally
-		{
-			bullets[1] = shell;
-		}
+		Assert.Equal("0101", blinks);
+		item.Position = new Vector3(5, 0, 5);
+		Host.Frame();
+		Assert.Equal(new Vector3(20, 0, 20), mine.transform.position);
 	}
 }

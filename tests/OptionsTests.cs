@@ -14,14 +14,17 @@ public class OptionsTests : GameTest
 		ForgetSave();
 		Assert.Equal(new[] { quality, sound, env, fps }, new[] { Save.m_qualityLevel, Save.m_sound, Save.m_AdditionalEnv, PlayerPrefs.GetInt("show_fps") });
 		Assert.Equal(quality, QualitySettings.GetQualityLevel());
-		Assert.Equal(sound == 0, AudioListener.volume == 1f && !AudioListener.pause);
+		Assert.Equal(sound == 1, AudioListener.volume == 1f && !AudioListener.pause);
 		Assert.Equal(env == 0, OptionsDlg.AdditionalEnviromentIsOn);
 	}
 
 	[Fact]
 	public void ApplyKeepsTheOptionsAndCancelChangesNothing()
 	{
-		Run("frames 2", "click Options", "frames 1", "pick Quality 0", "pick Sound 0", "pick Environment 1", "toggle ShowFps", "click Apply", "frames 1");
+		Run("frames 2", "click Options", "frames 1");
+		Assert.Contains("Sound [dropdown 1 \"On\"]", Run("screen"));	// a new player's sound stays on
+		Assert.True(AudioListener.volume == 1f && !AudioListener.pause);
+		Run("pick Quality 0", "pick Sound 0", "pick Environment 1", "toggle ShowFps", "click Apply", "frames 1");
 		AssertOptions(0, 0, 1, 1);
 
 		Run("click Options", "pick Quality 1", "pick Sound 1", "pick Environment 0", "toggle ShowFps", "click Cancel", "frames 1");

@@ -45,8 +45,22 @@ public class TankSelectionTests : GameTest
 		Save.AddGoldCubes(1);
 		Run("click Buy", "frames 1");
 		Assert.NotNull(Active("Start"));
+		Assert.Null(Active("cannotwin"));
 		Assert.Equal(0, Save.goldcube);
 		Assert.Equal(5000, Save.silvercoin);
+	}
+
+	// a tank won in the random box is scrolled to and selected
+	[Fact]
+	public void AWonTankIsSelected()
+	{
+		Run("frames 3", "click StarterKitClose");
+		foreach (int id in new[] { 3, 5, 13, 2 })
+		{
+			Save.achievedTankDBID = id;
+			Run("frames 2");
+			Assert.Equal(id, Save.selectedDBID);
+		}
 	}
 
 	[Fact]

@@ -66,6 +66,17 @@ public class WaveTests : GameTest
 		Assert.Equal(2, Save.getDungeonProgress(2));
 		Assert.Equal(second.reward_ingoldcube.Value + 3 * second.oneenemy_reward_ingoldcube.Value, Save.goldcube);
 		Assert.Empty(game.Instance.currenemys);
+
+		// a replay of wave 1 keeps the saved 2
+		UnityEngine.SceneManagement.SceneManager.LoadScene("dungeon02");
+		Run("frames 3");
+		foreach (enemy e in game.Instance.currenemys.ToArray())
+		{
+			Kill(e);
+		}
+		Run("frames 1");
+		ForgetSave();
+		Assert.Equal(2, Save.getDungeonProgress(2));
 	}
 
 	[Fact]

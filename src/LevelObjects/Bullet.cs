@@ -13,6 +13,7 @@ namespace LevelObjects
 		public Transform m_hitExplosionEffect;
 		public Transform m_mineBipBipView;
 		public dorveno.tankobject Caster=null;
+		public int m_iBulletId = 1;
 		StaticData.bullet m_bulletRecord;
 		private Vector3 m_vOldPos;
 		bool m_bExplosion;
@@ -34,7 +35,7 @@ namespace LevelObjects
 		{
 			base.OnStart();
 			GetComponent<ObjectInPool>().onAwake += new System.Action<bool>(OnAwakeFromPool);
-			m_bulletRecord = StaticDb.Instance.bullet[1];
+			m_bulletRecord = StaticDb.Instance.bullet[m_iBulletId];
 			m_bExplosion = false;
 			m_fStartTime = Time.time;
 			m_vStartPos = transform.position;
@@ -189,6 +190,8 @@ namespace LevelObjects
 		}
 		private void Explosion(Vector3 vPos)
 		{
+			m_bExplosion = true;
+			transform.position = vPos;
 		}
 
 		void Item_Moved(Item item, ItemMoved moved)
@@ -199,6 +202,9 @@ namespace LevelObjects
 		#region Transform Rotation
 		void Item_LookingTo(Item item, Vector3 point)
 		{
+			Vector3 vDir = point - transform.position;
+			vDir.y = 0;
+			transform.rotation = Quaternion.LookRotation(vDir);
 		}
 		#endregion
 	} //public class Bullet : ItemView

@@ -98,7 +98,7 @@ namespace UI
 			dorveno.wboglobal.GData.Save();
 
 
-			if (iItem == 0)
+			if (iItem == 1)
 			{
 				AudioListener.volume = 1.0f;
 				AudioListener.pause = false;

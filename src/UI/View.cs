@@ -73,6 +73,7 @@ namespace UI
 					{
 						Destroy(pTileInfo.m_element.gameObject);
 					}
+					m_arTiles.Remove(tile);
 				}
 			}
 			

@@ -186,7 +186,8 @@ namespace dorveno
 				StaticData.waves wave = m_arWaves[m_iWave];
 				wboglobal.GData.AddSilverCoins(wave.reward_insilvercoin.Value);
 				wboglobal.GData.AddGoldCubes(wave.reward_ingoldcube.Value);
-				wboglobal.GData.setDungeonProgress(wave.dungeonid.Value, wave.number.Value);
+				// a replay keeps the highest wave reached
+				wboglobal.GData.setDungeonProgress(wave.dungeonid.Value, Mathf.Max(wave.number.Value, wboglobal.GData.getDungeonProgress(wave.dungeonid.Value)));
 				wboglobal.GData.Save();
 
 				m_bWaveOn = false;

@@ -85,7 +85,7 @@ namespace solveria
 						
 						lastXpos = go_content.GetComponent<RectTransform>().localPosition.x;
 						dorveno.wboglobal.GData.selectedID = 
-									Mathf.FloorToInt(Mathf.Abs(lastXpos)/go_content.GetComponent<GridLayoutGroup>().cellSize.x);
+									currobj.elementID;
 						
 						lastselID = dorveno.wboglobal.GData.selectedID;
 						
@@ -119,6 +119,7 @@ namespace solveria
 				transform.parent.parent.GetComponent<scene_tankselector>().btnRedy.gameObject.SetActive(false);
 				transform.parent.parent.GetComponent<scene_tankselector>().btnStart.gameObject.SetActive(true);
 				transform.parent.parent.GetComponent<scene_tankselector>().btnBuy.gameObject.SetActive(false);
+				transform.parent.parent.GetComponent<scene_tankselector>().cannotwin.gameObject.SetActive(false);
 			}
 		}	
     }

@@ -99,6 +99,11 @@ namespace dorveno.bullets
 			{
 				Burst(target);
 			}
+			// a flying shell bursts on a wall too (a static solid: tanks' own boxes move with their bodies)
+			else if (target == null && !col.isTrigger && col.attachedRigidbody == null && !IsSelfCast && Record.bullet_type_id.Value != 2)
+			{
+				Burst(null);
+			}
 		}
 
 		// the caster and its side are passed through
