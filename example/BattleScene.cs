@@ -30,6 +30,9 @@ public static class BattleScene
 		g.m_enemyPrefab = EnemyPrefab();
 
 		Map map = BuildMap(strSceneName);
+		// the controls write the sticks' values that player.Update reads: built first, their scripts run first
+		// (the project's script execution order in Unity)
+		BuildUi();
 		BuildPlayer(new Vector3(30, 0, 30));
 
 		Transform points = Kit.Go("BotSpawnPoints", null).transform;
@@ -48,9 +51,10 @@ public static class BattleScene
 		BuildEnv(map, "walker", MoveMode.RANDOM_WALK, new Vector3(25, 0, 20));
 		BuildEnv(map, "tree", MoveMode.TREE, new Vector3(35, 0, 20));
 		BuildEnv(map, "trash", MoveMode.TRASH, new Vector3(25, 0, 40));
-		BuildEnv(map, "watertower", MoveMode.WATER_TOWER, new Vector3(35, 5, 40));
-
-		BuildUi();
+		// the tower stands on legs: its box reaches down to the ground
+		BoxCollider tower = BuildEnv(map, "watertower", MoveMode.WATER_TOWER, new Vector3(35, 5, 40)).GetComponent<BoxCollider>();
+		tower.center = new Vector3(0, -1.5f, 0);
+		tower.size = new Vector3(2, 7, 2);
 	}
 
 	// ---- the world ----

@@ -280,7 +280,7 @@ namespace UnityEngine.Purchasing
 		}
 	}
 
-	// Initialising answers OnInitialized at once, with the builder's products and no prices.
+	// Initialising answers OnInitialized at once, with the builder's products priced from the store's catalog.
 	public static class UnityPurchasing
 	{
 		public static void Initialize( IStoreListener listener, ConfigurationBuilder builder )
@@ -297,12 +297,24 @@ namespace UnityEngine.Purchasing
 		static Controller s_controller;
 		static readonly Dictionary<string, IssuedReceipt> s_receipts = new Dictionary<string, IssuedReceipt>();
 
+		// the prices the store's catalog holds for the game's products (USD); a product it lacks shows no price
+		static readonly Dictionary<string, decimal> s_catalog = new Dictionary<string, decimal>
+		{
+			{ "cubs_pack_small", 0.99m },
+			{ "cubs_pack_medium", 3.99m },
+			{ "cubs_pack_big", 9.99m },
+			{ "starter_pack", 1.99m },
+		};
+
 		internal static void Initialize( IStoreListener listener, ConfigurationBuilder builder )
 		{
 			List<Product> products = new List<Product>();
 			foreach ( ProductDefinition definition in builder.products )
 			{
-				products.Add( new Product( definition, new ProductMetadata( string.Empty, string.Empty, string.Empty, string.Empty, 0m ) ) );
+				ProductMetadata metadata = s_catalog.TryGetValue( definition.id, out decimal price )
+					? new ProductMetadata( "$" + price.ToString( System.Globalization.CultureInfo.InvariantCulture ), definition.id, string.Empty, "USD", price )
+					: new ProductMetadata( string.Empty, string.Empty, string.Empty, string.Empty, 0m );
+				products.Add( new Product( definition, metadata ) );
 			}
 			s_listener = listener;
 			s_controller = new Controller( listener, new ProductCollection( products.ToArray() ) );

@@ -42,6 +42,21 @@ public class BattleTests : GameTest
 		Assert.Equal(start, p.transform.position);
 	}
 
+	// control mode 2: a tap aims at its ground point and fires; the move stick alone fires nothing
+	[Fact]
+	public void TapFiresAtTheTappedPointAndTheMoveStickAloneDoesNot()
+	{
+		Save.m_ControlId = 1;
+		player p = Enter();
+		Run("touch move 300 160", "frames 5", "release move", "frames 2");
+		Assert.Empty(Shells(p));
+
+		Vector3 aim = Camera.main.ScreenPointToRay(new Vector3(1000, 600, 0)).origin - p.View.m_cannon.position;
+		aim.y = 0;
+		Run("touch tap 1000 600", "frames 1");
+		Assert.True(Vector3.Angle(aim, Shells(p).Single().dir) < 3);
+	}
+
 	[Fact]
 	public void FiringSpendsAShellAndItsCooldownHoldsTheNext()
 	{

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using dorveno;
@@ -68,12 +69,16 @@ public class BattleUiTests : BattleTest
 		Run("click Menu", "click BattleOptions", "pick Environment 1", "click Apply", "click Resume", "frames 2");
 		Assert.Null(Active("tree"));
 		Run("click Menu", "click BattleOptions", "pick Environment 0", "click Apply", "click Resume", "frames 2");
-		GameObject tree = Active("tree");
-		Assert.NotNull(tree);
+		Assert.NotNull(Active("tree"));
 
-		Player.transform.position = tree.transform.position;
-		Run("frames 2");
-		Assert.True(tree == null);
-		Assert.NotNull(Active("envdeath(Clone)"));
+		string[] names = { "tree", "watertower" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			GameObject env = Active(names[i]);
+			Player.transform.position = new Vector3(env.transform.position.x, 0, env.transform.position.z);
+			Run("frames 2");
+			Assert.True(env == null);
+			Assert.Equal(i + 1, Host.SceneObjects.Count(g => g.name == "envdeath(Clone)"));
+		}
 	}
 }

@@ -23,11 +23,13 @@ public class ShopTests : GameTest
 		Assert.Equal(50, Save.goldcube);
 	}
 
-	// the store answers unpaid; only a validated receipt grants cubes
+	// the store's prices show on the packs; it answers unpaid; only a validated receipt grants cubes
 	[Fact]
 	public void OnlyAValidatedPurchaseGrantsCubes()
 	{
-		Run("frames 2", "click AddCubes", "click Cubes1200", "frames 1", "click AddCubes", "click Restore");
+		Run("frames 2", "click AddCubes", "frames 1");
+		Assert.Equal("$3.99", Active("Cubes1200").transform.Find("Price").GetComponent<Text>().text);
+		Run("click Cubes1200", "frames 1", "click AddCubes", "click Restore");
 		Assert.Equal(0, Save.goldcube);
 
 		StandInStore.CompleteTestPurchase("cubs_pack_small", "{\"Store\":\"GooglePlay\",\"Payload\":\"cubs_pack_small\"}");
