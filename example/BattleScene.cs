@@ -1,6 +1,6 @@
 // The battle scene "dungeonNN" as its scene file would hold it: camera, game, Factory, a walled Map,
 // the player, bot spawn points, bonuses, destructible environment and the battle UI (controls panels
-// with joysticks "move" / "attack" and the tap panel "tap", HP bar, weapon slots, battle menu, options,
+// with joysticks "move" / "attack" and the tap panel "tap", HP bar, weapon slots, battle menu, options, final dialog,
 // minimap). Art is left blank. The map is 6 x 6 cells of 10: walls round its border, the player in the middle.
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,6 +16,7 @@ public static class BattleScene
 	public const int MapSize = 6;
 
 	static enemy s_enemy;
+	static GameFinalDlg s_finalDlg;
 	static MapAsset s_mapAsset;
 	static RectTransform[] s_miniMapTiles;
 
@@ -263,6 +264,25 @@ public static class BattleScene
 		Kit.Button("BattleOptions", menuRoot, menu.OnShowOptionsDlg, null, "options", 0, 0);
 		Kit.Button("Exit", menuRoot, menu.OnPressExitGame, null, "exit", 0, -80);
 		ui.m_battleMenu = Kit.Off(menu);
+		ui.m_finalDlgPref = FinalDlgPrefab();
+	}
+
+	// the final dialog's prefab "FinalDlg" (an inactive asset): "Victory" / "Defeat" texts, "Exit"
+	static GameFinalDlg FinalDlgPrefab()
+	{
+		if (s_finalDlg == null)
+		{
+			Host.BeginAssets();
+			RectTransform root = Kit.Ui("FinalDlg", null, 0, 0, 600, 400);
+			Kit.Image("Background", root);
+			s_finalDlg = root.gameObject.AddComponent<GameFinalDlg>();
+			s_finalDlg.m_victory = Kit.Text("Victory", root, null, "victory", 0, 100).transform;
+			s_finalDlg.m_defeat = Kit.Text("Defeat", root, null, "defeat", 0, 100).transform;
+			s_finalDlg.m_exit = Kit.Button("Exit", root, null, null, "exit", 0, -100);
+			Kit.Off(s_finalDlg);
+			Host.EndAssets();
+		}
+		return s_finalDlg;
 	}
 
 	// a joystick (its value is read by name): a Button with a stick Image "stick"

@@ -44,6 +44,40 @@ public class BattleUiTests : BattleTest
 		}
 	}
 
+	// job 19: the player's death opens the final dialog with Defeat, the last wave cleared with Victory
+	[Fact]
+	public void DeathShowsDefeatTheLastWaveVictoryAndExitGoesBack()
+	{
+		player p = BattleTests.Enter();
+		Run("touch attack 1180 160", "frames 2");
+		p.RoleParams.SetVal(EParamType.HP, 0);	// as ApplyDamage lowers it
+		Run("frames 2");
+		Assert.Contains("Defeat \"Defeat\"", Run("screen"));
+		Assert.Null(Active("Victory"));
+		Assert.NotNull(Active("explosion(Clone)"));
+
+		Vector3 at = p.transform.position;
+		Run("touch move 300 160", "frames 100");
+		Assert.Equal(at, p.transform.position);
+		Assert.Empty(BattleTests.Shells(p));
+		Assert.False(Enemy(0).CurrWeapon.IsInCooldown());	// its last shot was before the death
+		Run("release move", "release attack", "click Exit", "frames 1");
+		Assert.Equal("selectcharacter", SceneManager.GetActiveScene().name);
+		Assert.Equal(1f, Time.timeScale);
+
+		Battle(2);
+		for (int wave = 0; wave < 2; wave++)
+		{
+			foreach (enemy e in game.Instance.currenemys.ToArray())
+			{
+				e.RoleParams.SetVal(EParamType.HP, 0);
+			}
+			Run("frames 110");
+		}
+		Assert.Contains("Victory \"Victory!\"", Run("screen"));
+		Assert.Null(Active("Defeat"));
+	}
+
 	[Fact]
 	public void MiniMapTileSitsAtItsCellFollowsAndFlipsForTeam1()
 	{

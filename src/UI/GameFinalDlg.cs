@@ -24,6 +24,9 @@ namespace UI
 			// Use this for initialization
 			void Start () 
 			{
+				m_victory.gameObject.SetActive(!game.mplayer.IsDestroyed);
+				m_defeat.gameObject.SetActive(game.mplayer.IsDestroyed);
+				m_exit.onClick.AddListener(OnExit);
 			}
 
 			void OnDestroy()
@@ -33,6 +36,8 @@ namespace UI
 
 			void OnExit()
 			{
+				Time.timeScale = 1.0f;
+				SceneManager.LoadScene("selectcharacter");
 			}
 
 			void Update()

@@ -36,7 +36,7 @@ namespace dorveno
 		// the way to the player on the ground, or zero when it can't be seen
 		Vector3 ToPlayer()
 		{
-			if (game.mplayer == null || game.mplayer.invisible)
+			if (game.mplayer == null || game.mplayer.invisible || game.mplayer.IsDestroyed)
 			{
 				return Vector3.zero;
 			}

@@ -193,6 +193,12 @@ namespace dorveno
 				m_bWaveOn = false;
 				m_iWave++;
 				m_fNextWaveTime = Time.time + m_fWaveDelay;
+
+				// the dungeon's last wave: victory
+				if (m_iWave >= m_arWaves.Count)
+				{
+					FindObjectOfType<UI.Battle.BattleUi>().ShowFinalDlg();
+				}
 			}
 
 			if (!m_bWaveOn && m_iWave > 0 && Time.time >= m_fNextWaveTime)

@@ -131,9 +131,27 @@ namespace dorveno
 			}
 		}
 
+		protected override void OnPropertyChanged(string strName)
+		{
+			base.OnPropertyChanged(strName);
+
+			if (strName.Equals("hp") && !IsDestroyed && RoleParams.GetVal(EParamType.HP) <= 0)
+			{
+				IsDestroyed = true;
+				Factory.Instance.SpawnEffect(explosionEffect, new Vector3(transform.position.x, 0.1f, transform.position.z), Quaternion.Euler(90, 0, 0), 7);
+			}
+		}
+
 		protected override void Update()
 		{
 			base.Update();
+
+			// a burst tank neither drives nor fires
+			if (IsDestroyed)
+			{
+				movevec = Vector3.zero;
+				return;
+			}
 
 			float movex = Joystick.GetValue("move").x;
 			float movez = Joystick.GetValue("move").y;

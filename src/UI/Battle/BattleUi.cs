@@ -31,6 +31,8 @@ namespace UI.Battle
 		private int				m_iAccumFps;
 		private int				m_iMinFps;
 
+		private GameFinalDlg	m_finalDlg;
+
         public void OnPressBrifingExit()
 		{
 		}
@@ -56,10 +58,30 @@ namespace UI.Battle
 		{
 			m_fStartBattleTime = Time.time;
 			Application.targetFrameRate = 50;
+
+			game.mplayer.onChangeHP += delegate(float fProgress)
+			{
+				if (fProgress <= 0)
+				{
+					OnLocalPlayerDeath();
+				}
+			};
 		}
 
 		private void OnLocalPlayerDeath()
 		{
+			ShowFinalDlg();
+		}
+
+		// the final dialog: victory while the player lives, else defeat; opened once
+		public void ShowFinalDlg()
+		{
+			if (m_finalDlg != null)
+			{
+				return;
+			}
+			m_finalDlg = Instantiate(m_finalDlgPref, transform);
+			m_finalDlg.gameObject.SetActive(true);
 		}
 
 		void OnDestroy()
