@@ -53,7 +53,7 @@ public class ItemViewTests : GameTest
 		Assert.InRange(burst.z, 49f, 50.5f);
 		Host.Frames(5);
 		Assert.Equal(burst, b.transform.position);
-		Assert.Empty(Host.SceneObjects.Where(g => g.name == "boom(Clone)"));
+		Assert.DoesNotContain(Host.SceneObjects, g => g.name == "boom(Clone)");
 
 		b.DetachItem();
 		GameObject boom = Host.SceneObjects.Single(g => g.name == "boom(Clone)");
