@@ -1,8 +1,10 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using dorveno;
 using dorveno.bullets;
+using Utils.Joystick;
 using Xunit;
 
 // issue 8: drive, aim, fire, damage (player tank 2, dungeon 2)
@@ -55,6 +57,37 @@ public class BattleTests : GameTest
 		aim.y = 0;
 		Run("touch tap 1000 600", "frames 1");
 		Assert.True(Vector3.Angle(aim, Shells(p).Single().dir) < 3);
+	}
+
+	[Fact]
+	public void ATapFollowsItsOwnFingerWhenAnEarlierOneLifts()
+	{
+		Save.m_ControlId = 1;
+		Enter();
+		Run("touch move 300 160", "touch tap 1000 600", "frames 1", "release move", "touch tap 900 500", "frames 1");
+		Assert.Equal(new Vector4(900, 500, 1, -1), Joystick.GetValue("attack"));
+	}
+
+	// a stick that does not return: a unit value, and a pointer that only slid over it is let go when it leaves
+	[Fact]
+	public void AStickThatDoesNotReturnGivesAUnitValueAndLetsGoOfAPassingPointer()
+	{
+		Enter();
+		Joystick joy = Active("attack").GetComponent<Joystick>();
+		joy.m_bReturn = false;
+		PointerEventData e = new PointerEventData(EventSystem.current);
+		e.pointerId = -1;
+		e.position = new Vector2(1180, 160);
+		Input.mousePosition = e.position;
+		joy.OnPointerEnter(e);
+		Run("frames 1");
+		Assert.Equal(new Vector4(1, 0, 1, 0), Joystick.GetValue("attack"));
+
+		joy.OnPointerExit(e);
+		Input.mousePosition = new Vector3(1080, 260, 0);
+		Run("frames 1");
+		Assert.False(joy.IsUsing);
+		Assert.Equal(new Vector4(1, 0, 0, 0), Joystick.GetValue("attack"));
 	}
 
 	[Fact]

@@ -87,7 +87,10 @@ namespace Utils.Joystick
         }
         public override void OnPointerExit(PointerEventData eventData)
         {
-            
+            if (m_bLookUpPointer)
+            {
+                OnEndInteract();
+            }
         }
 		public override void OnPointerUp(PointerEventData eventData)
 		{
@@ -173,7 +176,7 @@ namespace Utils.Joystick
 					else
 					{
 						m_stick.transform.localPosition = m_stick.transform.localPosition.normalized * m_fSize;
-						Value = (m_stick.transform.localPosition.normalized * (m_fSize));
+						Value = m_stick.transform.localPosition.normalized;
 					}
 				}
 

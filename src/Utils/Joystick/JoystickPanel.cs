@@ -85,8 +85,9 @@ namespace Utils.Joystick
                 }
                 else
                 {
-                    if (Input.touchCount > m_iPointerId)
-                        val = Input.touches[m_iPointerId].position;
+                    foreach (Touch touch in Input.touches)
+                        if (touch.fingerId == m_iPointerId)
+                            val = touch.position;
                 }
                 val.z = 1.0f;
             }
