@@ -60,4 +60,19 @@ public class ComponentTests : GameTest
 		}
 		Assert.Equal(new[] { "in bot", "out bot" }, reports);
 	}
+
+	[Fact]
+	public void AnimatedButtonKeepsItsOwnSpriteThroughADisable()
+	{
+		Image img = Kit.Image("btn", null);
+		Sprite own = img.sprite = new Sprite(), anim = new Sprite();
+		img.gameObject.AddComponent<UI.AnimateBtn>().m_animSprite = anim;
+		Host.Frames(30);
+		Assert.Same(anim, img.sprite);
+
+		img.gameObject.SetActive(false);	// in its animated half
+		img.gameObject.SetActive(true);
+		Host.Frames(55);	// 0.5 s animated, then its own again
+		Assert.Same(own, img.sprite);
+	}
 }

@@ -7,6 +7,12 @@ namespace UI
 	public class AnimateBtn : MonoBehaviour 
 	{
 		public Sprite m_animSprite;
+		private Sprite m_defSprite;
+
+		void Awake()
+		{
+			m_defSprite = GetComponent<Image>().sprite;
+		}
 
 		void OnEnable()
 		{
@@ -16,7 +22,7 @@ namespace UI
 		IEnumerator StartAnimateBtn()
 		{
 			var img = this.GetComponent<Image>();
-			var def = img.sprite;
+			var def = m_defSprite;
 			
 			while( true )
 			{

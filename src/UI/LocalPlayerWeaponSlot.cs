@@ -99,6 +99,7 @@ namespace UI
 
 					m_icon.gameObject.SetActive (true);
 					m_bulletsCount.gameObject.SetActive (true);
+					transform.FindChild("Activate").gameObject.SetActive (true);
 					m_icon.sprite = LevelObjects.Factory.Instance.GetWeaponSprite(player.SpecWeapon.Id);
 					m_cooldown.fillAmount = 1.0f - player.SpecWeapon.CooldownProgress;
 				}

@@ -37,6 +37,7 @@ namespace UI
 			Texture2D tex = new Texture2D( width, height, TextureFormat.RGB24, false );
 			tex.ReadPixels(new Rect( 0.0f, 0.0f, width, height ), 0, 0 );
 			tex.Apply();
+			Destroy(tex);
 		}
 
 	}

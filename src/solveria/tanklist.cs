@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts;
@@ -45,7 +46,7 @@ namespace solveria
 				
 				if (idx != 0)
 					clone.FindChild("leftspacer").gameObject.SetActive(false);
-				if (idx < StaticDb.Instance.vehicle.Count-1)
+				if (idx < StaticDb.Instance.vehicle.Count(v => v.Value.show_in_game.Value > 0)-1)
 					clone.FindChild("rightspacer").gameObject.SetActive(false);
 				
 				idx++;
