@@ -171,7 +171,7 @@ public static class BattleScene
 		return s_enemy;
 	}
 
-	// a bonus point: trigger box, "view" > one child per bonus type (the last, "base", is never drawn)
+	// a bonus point: trigger box, "view" > one child per bonus type
 	static bonus BuildBonus(string name, Transform parent, Vector3 pos)
 	{
 		GameObject go = Kit.Go(name, parent);
@@ -186,7 +186,7 @@ public static class BattleScene
 		b.radius = 5;
 		b.haveBonus = true;
 		b.m_view = Kit.Go("view", go.transform).transform;
-		string[] types = { "gun", "shootgun", "sniper", "speed", "hp", "shield", "mine", "x2", "base" };
+		string[] types = { "gun", "shootgun", "sniper", "speed", "hp", "shield", "mine", "x2" };
 		b.m_types = new Transform[types.Length];
 		for (int i = 0; i < types.Length; i++)
 		{

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -144,5 +145,76 @@ public class WeaponTests : BattleTest
 		Run("frames 3");
 		Assert.False(mine.Used);
 		Assert.DoesNotContain(e, game.Instance.currenemys);	// 30 x 8 / 10 = 24 > 20 hp
+	}
+
+	[Fact]
+	public void ARandomBonusCanBeAnyOfItsTypes()
+	{
+		Battle(2);
+		bonus b = Scene<bonus>();
+		Random.InitState(1);
+		HashSet<string> drawn = new HashSet<string>();
+		for (int i = 0; i < 100; i++)
+		{
+			bonus copy = Object.Instantiate(b, new Vector3(0, 50, 0), Quaternion.identity);
+			drawn.Add(copy.m_types.Single(t => t.gameObject.activeSelf).name);
+			Object.Destroy(copy.gameObject);
+		}
+		Assert.Equal(b.m_types.Select(t => t.name).OrderBy(n => n), drawn.OrderBy(n => n));
+	}
+
+	[Fact]
+	public void ASpecialWeaponGainedLaterCanBeFired()
+	{
+		Battle(2);	// Scout: no special weapon
+		Run("frames 2");
+		Assert.Null(Active("Activate"));
+		Player.TryPickUpWeapon(10);
+		Run("frames 2", "click Activate", "frames 5");
+		Assert.NotNull(Scene<turret>());
+	}
+
+	// each target keeps its own modifier, whatever is worked out for the next one; a fraction multiplies
+	[Fact]
+	public void ModifiersAreEachTargetsOwnAndFractionsMultiply()
+	{
+		Battle(7);	// Frost: its special weapon freezes
+		enemy e0 = Enemy(0), e1 = Enemy(1);
+		e1.RoleParams.SetVal(EParamType.MOVE_SPEED, e0.RoleParams.GetVal(EParamType.MOVE_SPEED) / 2);
+		e1.RoleParams.SetVal(EParamType.ATTACK_COOLDOWN, e0.RoleParams.GetVal(EParamType.ATTACK_COOLDOWN) / 2);
+		e0.transform.position = Player.transform.position + Player.View.m_cannon.forward * 8;
+		e1.transform.position = e0.transform.position + Vector3.right * 2;
+		Run("click Activate", "frames 30");
+		e0.RoleParams.SetVal(EParamType.HP, Hp(e0) - 1);	// a hit works its params out again
+		Assert.Equal(0, e0.tankspeed);
+		Assert.Equal(1000000, e0.AttackSpeed);
+
+		int iSpeed = (int)Player.tankspeed;
+		simple_bullet speed = Factory.Instance.InstanceBullet(5, Player.transform.position).GetComponent<simple_bullet>();
+		speed.bulletID = 5;
+		game.Instance.RunInteractor(3, new List<sceneobject> { Player, e1 }, speed);
+		Player.RoleParams.SetVal(EParamType.HP, 10);
+		Assert.Equal(iSpeed + iSpeed / 2, Player.tankspeed);
+
+		int iDamage = Player.RoleParams.GetVal(EParamType.DAMAGE);
+		Player.RoleParams.AddModifier(EParamType.DAMAGE, new Modifier { ApplyType = EApplyType.MULT, ValueType = EValueType.VALUE, Value = 0.5f });
+		Assert.Equal((int)(iDamage * 1.5f), Player.RoleParams.GetVal(EParamType.DAMAGE));
+	}
+
+	[Fact]
+	public void AnEffectKeepsItsViewWhenRepeatedAndTheNextOneReplacesItsSpeed()
+	{
+		Battle(2);
+		float fSpeed = Player.tankspeed;
+		Assert.True(Player.AddEffect(tankobject.Effects.DOUBLESLOW, 5));
+		Assert.True(Player.AddEffect(tankobject.Effects.DOUBLESLOW, 5));	// the same again: more time
+		Run("frames 2");
+		Assert.Contains(Player.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("sloweffect"));
+		Assert.Equal(fSpeed / 2, Player.tankspeed);
+
+		Assert.True(Player.AddEffect(tankobject.Effects.DOUBLESPEED, 5));
+		Assert.Equal(fSpeed * 2, Player.tankspeed);
+		Run("frames 260");
+		Assert.Equal(fSpeed, Player.tankspeed);
 	}
 }

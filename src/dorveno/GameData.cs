@@ -79,7 +79,9 @@ namespace dorveno {
                 }
                 catch (System.Exception x)
                 {
-                    print("TRY CATCH ERROR!!! In LoadInstance!");
+                    print("TRY CATCH ERROR!!! In LoadInstance! " + x.Message);
+                    // the unreadable save is kept beside the new one
+                    File.WriteAllText(Path.Combine(Application.persistentDataPath, "save.bad.xml"), PlayerPrefs.GetString("save", string.Empty));
                 }
 
                 return null;
@@ -210,6 +212,9 @@ namespace dorveno {
                 //default params
 
                 avaliableTanksDBID.Clear();
+                avaliableDungeonsDBID.Clear();
+                tankUpgrades.Clear();
+                dungeonProgress.Clear();
 
                 goldcube = 1500;
                 silvercoin = 2500;
@@ -218,6 +223,7 @@ namespace dorveno {
                 avaliableTanksDBID.Add(3);
                 avaliableTanksDBID.Add(5);
                 avaliableTanksDBID.Add(7);
+                avaliableDungeonsDBID.Add(2);
                                
 
                 Save();
@@ -535,7 +541,7 @@ namespace dorveno {
                         item.upgradelevel += inc;
                         return;
                     }
-                tankUpgrades.Add(new TankUpgrade { dbid = tankDBID, upgradelevel = 1 });
+                tankUpgrades.Add(new TankUpgrade { dbid = tankDBID, upgradelevel = inc });
             }
 
             public int getTankUpgrade(int tankDBID)

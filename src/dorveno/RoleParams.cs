@@ -216,15 +216,15 @@ namespace dorveno
 					{
 						if ( mod.ValueType == EValueType.VALUE )
 						{
-							fMult += (int)mod.Value;
+							fMult += mod.Value;
 						}
 						else if ( mod.ValueType == EValueType.MAX )
 						{
-							fMaxMult += (int)mod.Value;
+							fMaxMult += mod.Value;
 						}
 						else if ( mod.ValueType == EValueType.REVIVE )
 						{
-							fReviveMult += (int)mod.Value;
+							fReviveMult += mod.Value;
 						}
 					}
 

@@ -150,7 +150,7 @@ namespace dorveno
             }
             else
             {
-                bonusId = UnityEngine.Random.Range(0, m_types.Length - 1);
+                bonusId = UnityEngine.Random.Range(0, m_types.Length);
             }
 
             foreach (Transform i in m_types)

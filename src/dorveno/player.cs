@@ -40,8 +40,8 @@ namespace dorveno
 		private Vector3 pposition = Vector3.zero;
 		private Vector3 lastMove = Vector3.zero;
 		private int tid = -1;
-		private float LastShootTime = Time.time;
-		private float LastAltShootTime = Time.time;
+		private float LastShootTime;
+		private float LastAltShootTime;
 		private int SELTANKID = 13;
 
 		public StaticData.vehicle record { get; private set; }
@@ -74,6 +74,7 @@ namespace dorveno
 
 		void Start()
 		{
+			LastShootTime = LastAltShootTime = Time.time;
 			prb = GetComponent<Rigidbody>();
 			paudio = GetComponent<AudioSource>();
 

@@ -154,7 +154,7 @@ namespace dorveno
         
 		public bool AddEffect(Effects effect, float time = 0)
 		{
-			if (prefEffect != null)
+			if (prefEffect != null && time > 0 && tankeffect != effect)//визуал прежнего эффекта уходит вместе с ним
 				Destroy(prefEffect.gameObject);
 			
 			//если время нулевое, то применяем один раз эффект и выходим
@@ -178,6 +178,7 @@ namespace dorveno
 				return true;
 			}
 			
+			tankspeed = RoleParams.GetVal(EParamType.MOVE_SPEED);//снимаем изменение скорости прежнего эффекта
 			tankeffect = effect;
 			
 			if (tankeffect != Effects.NULL && effect == Effects.DOUBLESLOW)//если слоу-мо, то половина скорости
@@ -200,7 +201,7 @@ namespace dorveno
 				prefEffect.localRotation = Quaternion.Euler(Vector3.zero);
 			}
 			
-			return false;//добавление эффекта
+			return true;//добавление эффекта
 		}
 	}
 }//namespace dorveno

@@ -12,7 +12,7 @@ namespace dorveno{
 		public Transform explosionEffect;
 				
         public Transform m_bulletSpawn;
-        private float LastShootTime = Time.time;
+        private float LastShootTime;
         private Vector3 tmpvector = Vector3.zero;
 		
 		private float searchtimer;
@@ -56,6 +56,7 @@ namespace dorveno{
 			cannon_pos = gameObject.transform.localPosition;
 			
 			starttime = Time.time;//время начала
+			LastShootTime = Time.time;
 			searchtimer = Time.time;
 						
 			renderer = GetComponent<Renderer>();
@@ -106,6 +107,7 @@ namespace dorveno{
 					Quaternion.Euler(90, 0, 0), 7);
 				
 				Destroy(this.gameObject);
+				return;
 			}
 
 			//определяем, есть цели вокруг

@@ -26,7 +26,7 @@ namespace dorveno.Interactors
             m_arObjects.ForEach(
                 (obj) => {
                     var t = obj as tankobject;
-                    if (t.View.m_cannon != null) {
+                    if (t != null && t.View.m_cannon != null) {
                         t.View.m_cannon.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);
                     }
                 }
@@ -48,7 +48,7 @@ namespace dorveno.Interactors
                 (obj) => {
                     if (obj.gameObject != null) {
                         var t = obj as tankobject;
-                        if (t.View.m_cannon != null) {
+                        if (t != null && t.View.m_cannon != null) {
                             t.View.m_cannon.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                         }
                     }

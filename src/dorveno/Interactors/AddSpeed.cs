@@ -1,11 +1,13 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 namespace dorveno.Interactors
 {
     public class AddSpeed : Interactor
     {
         private Modifier m_modAddSpeed = new Modifier();
+        private Dictionary<sceneobject, Modifier> m_arModAddSpeed = new Dictionary<sceneobject, Modifier>();
 
         public AddSpeed()
         {
@@ -32,6 +34,8 @@ namespace dorveno.Interactors
                     if (m_bullet.Record.power.Value < 0) {
                         dt = -dt;
                     }
+                    m_modAddSpeed = new Modifier { ApplyType = m_modAddSpeed.ApplyType, ValueType = m_modAddSpeed.ValueType };	// each target its own
+                    m_arModAddSpeed[obj] = m_modAddSpeed;
                     m_modAddSpeed.Value = dt;
                     obj.RoleParams.AddModifier(EParamType.MOVE_SPEED, m_modAddSpeed);
                 }
@@ -45,7 +49,7 @@ namespace dorveno.Interactors
                 if (obj != null) {
                     if (obj.gameObject != null) {
                         if (!obj.IsDestroyed) {
-                            obj.RoleParams.RemoveModifier(EParamType.MOVE_SPEED, m_modAddSpeed);
+                            obj.RoleParams.RemoveModifier(EParamType.MOVE_SPEED, m_arModAddSpeed[obj]);
                         }
                     }
                 }

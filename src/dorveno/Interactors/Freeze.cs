@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 namespace dorveno.Interactors
 {
@@ -7,6 +8,8 @@ namespace dorveno.Interactors
     {
         private Modifier m_modReduceSpeed = new Modifier();
         private Modifier m_modReduceCooldown = new Modifier();
+        private Dictionary<sceneobject, Modifier> m_arModReduceSpeed = new Dictionary<sceneobject, Modifier>();
+        private Dictionary<sceneobject, Modifier> m_arModReduceCooldown = new Dictionary<sceneobject, Modifier>();
 
         public Freeze()
         {
@@ -24,6 +27,10 @@ namespace dorveno.Interactors
                     if (obj.objTag == SO_TYPE.BONUS || obj.objTag == SO_TYPE.ENV) {
                         continue;
                     }
+                    m_modReduceSpeed = new Modifier { ApplyType = m_modReduceSpeed.ApplyType, ValueType = m_modReduceSpeed.ValueType };	// each target its own
+                    m_modReduceCooldown = new Modifier { ApplyType = m_modReduceCooldown.ApplyType, ValueType = m_modReduceCooldown.ValueType };
+                    m_arModReduceSpeed[obj] = m_modReduceSpeed;
+                    m_arModReduceCooldown[obj] = m_modReduceCooldown;
                     var paramSpeed = obj.RoleParams.GetParam(EParamType.MOVE_SPEED);
                     m_modReduceSpeed.Value = -1 * paramSpeed.m_iVal;
                     obj.RoleParams.AddModifier(EParamType.MOVE_SPEED, m_modReduceSpeed);
@@ -45,8 +52,8 @@ namespace dorveno.Interactors
                         if (obj.objTag == SO_TYPE.BONUS || obj.objTag == SO_TYPE.ENV) {
                             continue;
                         }
-                        obj.RoleParams.RemoveModifier(EParamType.MOVE_SPEED, m_modReduceSpeed);
-                        obj.RoleParams.RemoveModifier(EParamType.ATTACK_COOLDOWN, m_modReduceCooldown);
+                        obj.RoleParams.RemoveModifier(EParamType.MOVE_SPEED, m_arModReduceSpeed[obj]);
+                        obj.RoleParams.RemoveModifier(EParamType.ATTACK_COOLDOWN, m_arModReduceCooldown[obj]);
                     }
                 }
             }
