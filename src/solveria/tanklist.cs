@@ -24,6 +24,7 @@ namespace solveria
 			lastselID = 0;
 			
 			int idx = 0;
+			int iShown = StaticDb.Instance.vehicle.Count(v => v.Value.show_in_game.Value > 0);
             foreach (var table in StaticDb.Instance.vehicle)
 			  if (table.Value.show_in_game.Value > 0)
 			  {	
@@ -46,7 +47,7 @@ namespace solveria
 				
 				if (idx != 0)
 					clone.FindChild("leftspacer").gameObject.SetActive(false);
-				if (idx < StaticDb.Instance.vehicle.Count(v => v.Value.show_in_game.Value > 0)-1)
+				if (idx < iShown-1)
 					clone.FindChild("rightspacer").gameObject.SetActive(false);
 				
 				idx++;
