@@ -7,7 +7,7 @@ using dorveno.bullets;
 using Utils.Joystick;
 using Xunit;
 
-// issue 8: drive, aim, fire, damage (player tank 2, dungeon 2)
+// drive, aim, fire, damage (player tank 2, dungeon 2)
 public class BattleTests : GameTest
 {
 	// from the tank selection into "dungeon02", as a user does

@@ -44,7 +44,7 @@ public class BattleUiTests : BattleTest
 		}
 	}
 
-	// job 19: the player's death opens the final dialog with Defeat, the last wave cleared with Victory
+	// the player's death opens the final dialog with Defeat, the last wave cleared with Victory
 	[Fact]
 	public void DeathShowsDefeatTheLastWaveVictoryAndExitGoesBack()
 	{

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// job 18: a pressed button's content shift and the spawn point's reports
+// a pressed button's content shift and the spawn point's reports
 public class ComponentTests : GameTest
 {
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// job 17: LevelObjects.Bullet as the view of a server item; the test plays the server with one Item
+// LevelObjects.Bullet as the view of a server item; the test plays the server with one Item
 public class ItemViewTests : GameTest
 {
 	readonly Bullet prefab;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// job 16: the battle scene's map (walls round a 6 x 6 ground), edited as the map editor edits it
+// the battle scene's map (walls round a 6 x 6 ground), edited as the map editor edits it
 public class MapTests : GameTest
 {
 	readonly Map map;

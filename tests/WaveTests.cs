@@ -3,7 +3,7 @@ using UnityEngine;
 using dorveno;
 using Xunit;
 
-// issue 9: enemies and waves (dungeon 2: wave 1 is 2 enemies, wave 2 is 3)
+// enemies and waves (dungeon 2: wave 1 is 2 enemies, wave 2 is 3)
 public class WaveTests : GameTest
 {
 	static StaticData.waves Wave(int number)
