@@ -102,7 +102,7 @@ public class Map : MonoBehaviour
         }
 
         //2-ой - добавляем новый объект
-        Transform res = Instantiate(pref, vPos, Quaternion.identity) as Transform;
+        Transform res = Instantiate(pref, vPos, Quaternion.identity);
         res.name = pref.name;
         res.parent = this.transform;
         res.rotation = rot;
@@ -136,7 +136,7 @@ public class Map : MonoBehaviour
             DestroyImmediate(m_arCells[iY * width + iX].gameObject);
                
         }
-        Transform tile = Instantiate(pref) as Transform;
+        Transform tile = Instantiate(pref);
         tile.name = pref.name;
         tile.rotation = rot;
 

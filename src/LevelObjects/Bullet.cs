@@ -34,7 +34,7 @@ namespace LevelObjects
 		protected override void OnStart()
 		{
 			base.OnStart();
-			GetComponent<ObjectInPool>().onAwake += new System.Action<bool>(OnAwakeFromPool);
+			GetComponent<ObjectInPool>().onAwake += OnAwakeFromPool;
 			m_bulletRecord = StaticDb.Instance.bullet[m_iBulletId];
 			m_bExplosion = false;
 			m_fStartTime = Time.time;
@@ -46,7 +46,7 @@ namespace LevelObjects
 
 		protected override void OnEnd()
 		{
-			GetComponent<ObjectInPool>().onAwake -= new System.Action<bool>(OnAwakeFromPool);
+			GetComponent<ObjectInPool>().onAwake -= OnAwakeFromPool;
 			base.OnEnd();
 		}
 
@@ -155,7 +155,7 @@ namespace LevelObjects
 
 					if (m_hitExplosionEffect != null)
 					{
-						var effect = Factory.Instance.SpawnEffect(m_hitExplosionEffect, col.contacts[0].point + vPos, Quaternion.LookRotation(vPos), 5.0f);
+						Factory.Instance.SpawnEffect(m_hitExplosionEffect, col.contacts[0].point + vPos, Quaternion.LookRotation(vPos), 5.0f);
 					}
 				}
 				

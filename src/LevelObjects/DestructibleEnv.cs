@@ -120,7 +120,7 @@ namespace LevelObjects
 				{
 					if (Mathf.Abs(transform.position.x - vStartPos.x) > m_fMoveDist || Mathf.Abs(transform.position.z - vStartPos.z) > m_fMoveDist)
 					{
-						yield return new WaitForSeconds((float)Random.Range(2, 5));
+						yield return new WaitForSeconds(Random.Range(2, 5));
 						vDir = -vDir;
 						transform.rotation = Quaternion.LookRotation(-vDir);
 						fOldDirChangeTime = Time.time;

@@ -92,14 +92,14 @@ namespace LevelObjects
 			{
 				return null;
 			}
-			Transform effect = Instantiate(prefab, vPos, qRot) as Transform;
+			Transform effect = Instantiate(prefab, vPos, qRot);
 			Destroy(effect.gameObject, fLifetime);
 			return effect;
 		}
 
 		public TankView InstanceTankView(int iVehicleId, Transform parent)
 		{
-			TankView view = Instantiate(m_tanks[iVehicleId]) as TankView;
+			TankView view = Instantiate(m_tanks[iVehicleId]);
 			view.transform.SetParent(parent, false);
 			view.transform.localPosition = Vector3.zero;
 			view.transform.localRotation = Quaternion.identity;

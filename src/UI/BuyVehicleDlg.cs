@@ -101,7 +101,7 @@ namespace UI
 			Transform thimble = m_thimble[iId-1];
 			if (m_selectionEffect != null)
 			{
-				m_effect = GameObject.Instantiate(m_selectionEffect, thimble.position, thimble.rotation) as Transform;
+				m_effect = GameObject.Instantiate(m_selectionEffect, thimble.position, thimble.rotation);
 				m_effect.localScale = new Vector3(6.0f,6.0f,6.0f);
 				m_effect.parent = transform;
 			}

@@ -27,12 +27,8 @@ namespace UI
 				TileInfo pTileInfo;
 				if (!m_arTiles.TryGetValue(tile, out pTileInfo))
 				{
-					RectTransform pRoot = GetComponent<RectTransform>();
 					TileInfo pTileInfoNew = new TileInfo();
 					m_arTiles.Add(tile, pTileInfoNew);
-
-					int x = (int)(tile.transform.position.x / dorveno.game.map.cellSize);
-					int z = (int)(tile.transform.position.z / dorveno.game.map.cellSize);
 
 					pTileInfoNew.m_element = Instantiate<RectTransform>(m_arPrefabs[(int)tile.m_eType]);
 					pTileInfoNew.m_element.SetParent(m_layers[tile.m_iLayerId], false);

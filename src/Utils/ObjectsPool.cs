@@ -131,9 +131,7 @@ namespace Utils
 
 		ObjectInPool IncreasePool( ObjectInPool prefab, List<ObjectInPool> pool )
 		{
-			ObjectInPool created = null;
-
-			created = (ObjectInPool)GameObject.Instantiate( prefab );
+			ObjectInPool created = GameObject.Instantiate( prefab );
 			created.Pool = new WPtr<ObjectsPool>( this );
 			created.transform.parent = m_parentForAll;
 			created.Used = false;

@@ -93,8 +93,7 @@ namespace dorveno
                 return false;
             }
 
-            StaticData.Bonuses.Bonus bonus = null;
-            bonus = applyBonus;
+            StaticData.Bonuses.Bonus bonus = applyBonus;
             if (!TAN.TryPickUpWeapon(bonus.m_recordWeapon.id.Value))
                 return false;
 

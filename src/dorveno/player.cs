@@ -56,8 +56,6 @@ namespace dorveno
 
 		public float getHPProgress()
 		{
-			int id = SELTANKID;
-			
 			Param p = RoleParams.GetParam(EParamType.HP);
 			return p.m_iVal * 100f / p.m_iReviveValue / 100.0f;
 		}
@@ -160,8 +158,6 @@ namespace dorveno
 			float cannonz = Joystick.GetValue("attack").y;
 			float cannonpercent = Joystick.GetValue("attack").z;
 			float reload = Joystick.GetValue("attack").w;
-
-			Vector3 cameraForew = Camera.main.transform.forward;
 
 			movevec.Set(-movez, 0.0f, movex);
 			cannonvec.Set(-cannonz, 0.0f, cannonx);

@@ -73,7 +73,6 @@ namespace dorveno{
             {
                 var val = RoleParams.GetParam(EParamType.HP);
                 int _val = val.m_iVal;
-                int _revval = val.m_iReviveValue;
 
                 if (_val <= 0)
                 {

@@ -28,7 +28,7 @@ namespace solveria
             foreach (var table in StaticDb.Instance.vehicle)
 			  if (table.Value.show_in_game.Value > 0)
 			  {	
-				Transform clone = Instantiate(pb_tankitem, Vector3.zero, o) as Transform;
+				Transform clone = Instantiate(pb_tankitem, Vector3.zero, o);
 				
 				clone.SetParent(go_content);
 				
@@ -41,7 +41,7 @@ namespace solveria
 				clone.transform.localRotation = o;
 				
 				clone.GetComponent<tanklist_item>().elementID = idx;
-				clone.GetComponent<tanklist_item>().elementDBID = (int)table.Value.id.Value;
+				clone.GetComponent<tanklist_item>().elementDBID = table.Value.id.Value;
 				clone.GetComponent<tanklist_item>().go_tankpodium = go_tankpodium;
 				
 				
@@ -54,8 +54,8 @@ namespace solveria
 					
 				clone.transform.localScale = new Vector3(70, 70, 70);
 						
-				int id = (int)table.Value.id.Value;
-				TankView clonetank = Instantiate(Factory.Instance.m_tanks[id]) as TankView;							
+				int id = table.Value.id.Value;
+				TankView clonetank = Instantiate(Factory.Instance.m_tanks[id]);							
 				clonetank.transform.SetParent(clone.FindChild("tankview").transform);					
 				clonetank.transform.localPosition = Vector3.zero;
 				clonetank.transform.localRotation = o;

@@ -15,7 +15,7 @@ namespace wbodungeonlist
 			foreach (var table in StaticDb.Instance.dungeon)
 			  if (table.Value.show_in_game.Value > 0)
 			  {
-				Transform clone = Instantiate(pb_dungeonitem) as Transform;
+				Transform clone = Instantiate(pb_dungeonitem);
 				clone.SetParent(go_content, false);
 				clone.GetComponentInChildren<Text>().text = table.Value.name.Value;
 

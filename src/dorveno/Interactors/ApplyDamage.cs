@@ -27,7 +27,7 @@ namespace dorveno.Interactors
 			}
             foreach (var obj in m_arObjects) {
                 if (!obj.IsDestroyed) {
-					float delta = (float)iDamage * (float)m_bullet.Record.power.Value / 10;
+					float delta = (float)iDamage * m_bullet.Record.power.Value / 10;
 					if ( delta < 1) {
 						delta = 1;
 					}

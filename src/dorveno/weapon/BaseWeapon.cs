@@ -106,7 +106,7 @@ namespace dorveno.weapon
         // конструктор
         public BaseWeapon(int iId, tankobject owner)
         {
-            m_record = StaticDb.Instance.weapon[(System.Int64)iId];
+            m_record = StaticDb.Instance.weapon[iId];
             Owner = owner;
 
             m_iCurrBulletsCount = MaxBulletsCount;
