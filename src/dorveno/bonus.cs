@@ -86,15 +86,15 @@ namespace dorveno
             }
 
 
-            tankobject TAN = who as tankobject;
+            tankobject tank = who as tankobject;
 
-            if (TAN == null)
+            if (tank == null)
             {
                 return false;
             }
 
             StaticData.Bonuses.Bonus bonus = applyBonus;
-            if (!TAN.TryPickUpWeapon(bonus.m_recordWeapon.id.Value))
+            if (!tank.TryPickUpWeapon(bonus.m_recordWeapon.id.Value))
                 return false;
 
             m_view.gameObject.SetActive(false);

@@ -108,13 +108,13 @@ namespace dorveno
 
 			record = StaticDb.Instance.vehicle[tid];
 
-			int firepower = wboglobal.GData.getTankUpgrade(tid) + record.hardness.Value;
+			int hp = wboglobal.GData.getTankUpgrade(tid) + record.hardness.Value;
 			int damage = wboglobal.GData.getTankUpgrade(tid) + record.damage.Value;
 			int speed = (int)Lerp(7, 14, (record.speed.Value / 100.0f));
 			float rlddelay = 1.0f - record.attackspeed.Value / 100.0f;
 			int reloaddelay = (int)Lerp(0.5f * 1000, 1.5f * 1000, rlddelay);
 
-			RoleParams.AddRoleParam(EParamType.HP, "hp", firepower, firepower, firepower);
+			RoleParams.AddRoleParam(EParamType.HP, "hp", hp, hp, hp);
 
 			RoleParams.AddRoleParam(EParamType.MOVE_SPEED, "move_speed", speed, 100, speed);
 			tankspeed = speed;

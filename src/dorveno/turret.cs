@@ -131,20 +131,20 @@ namespace dorveno{
 				if (target == null && searchtimer+0.5F < Time.time)//если цели нет, и прошло 0.5 сек после прошлого поиска
 				{
 					if (game.Instance.currenemys != null)
-						foreach (enemy currplayer in game.Instance.currenemys)
+						foreach (enemy currenemy in game.Instance.currenemys)
 						   {						
-							if (currplayer == null)//если игрока нет - он в стадии деактивации - пропускаем						  
+							if (currenemy == null)//если игрока нет - он в стадии деактивации - пропускаем						  
 								continue;						  
 								
-							tmpvector = currplayer.transform.position - transform.position;
+							tmpvector = currenemy.transform.position - transform.position;
 
 							if(tmpvector.magnitude <= viewField)//если противник в поле зрения путер				        	
 							{
-							target = currplayer.transform;
+							target = currenemy.transform;
 							break;			   
 							}
 
-						}//foreach (var currplayer in players)
+						}//foreach (var currenemy in currenemys)
 				
 					searchtimer = Time.time;			
 				}//if (target == null && searchtimer+0.5F < Time.time)//если цели нет, и прошло 0.5 сек после прошлого поиска			

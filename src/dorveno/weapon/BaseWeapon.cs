@@ -188,12 +188,12 @@ namespace dorveno.weapon
                         // scatter fire
                         if (m_record.scatter.Value > 0.0f)
                         {
-                            float sinA = Mathf.Atan2(finalDirection.x, finalDirection.z);
+                            float angle = Mathf.Atan2(finalDirection.x, finalDirection.z);
 
                             float coneAngle = m_record.scatter.Value * Mathf.Deg2Rad;
-                            sinA += coneAngle * (UnityEngine.Random.value - 0.5f) * 2.0f;
+                            angle += coneAngle * (UnityEngine.Random.value - 0.5f) * 2.0f;
 
-                            finalDirection = new Vector3(Mathf.Sin(sinA), 0.0f, Mathf.Cos(sinA));
+                            finalDirection = new Vector3(Mathf.Sin(angle), 0.0f, Mathf.Cos(angle));
                             finalDirection.Normalize();
                         }
 
