@@ -10,7 +10,7 @@ namespace UI
 
 		void OnEnable () 
 		{
-			int defLang = 2;
+			int defLang = (int)ELanguage.PL;
 
 			switch( Application.systemLanguage )
 			{
@@ -18,12 +18,12 @@ namespace UI
 			case SystemLanguage.Russian:
 			case SystemLanguage.Ukrainian:
 				{
-					defLang = 0;
+					defLang = (int)ELanguage.RU;
 					break;
 				}
 				default:
 				{
-					defLang = 1;
+					defLang = (int)ELanguage.EN;
 					break;
 				}
 			}

@@ -34,7 +34,7 @@ namespace solveria
 				
 				clone.position = new Vector3(pb_tankitem.position.x, pb_tankitem.position.y, 0);
 				
-				clone.GetComponent<RectTransform>().localPosition = new Vector3(0,0,0);
+				clone.GetComponent<RectTransform>().localPosition = Vector3.zero;
 				
 				clone.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
 				

@@ -124,7 +124,7 @@ namespace Utils.Joystick
             m_bDown = false;
             if (m_bReturn)
             {
-                m_stick.transform.localPosition = new Vector3(0,0,0);
+                m_stick.transform.localPosition = Vector3.zero;
             }
             m_bLookUpPointer = false;
         }

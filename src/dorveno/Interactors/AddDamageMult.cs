@@ -49,7 +49,7 @@ namespace dorveno.Interactors
                     if (obj.gameObject != null) {
                         var t = obj as tankobject;
                         if (t != null && t.View.m_cannon != null) {
-                            t.View.m_cannon.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                            t.View.m_cannon.transform.localScale = Vector3.one;
                         }
                     }
                 }
